@@ -78,6 +78,18 @@ namespace ZENLEREX.Client.UR.Tests
 		}
 
 		/// <summary>
+		/// 文件对话框的回答：填入文件名后确认
+		/// </summary>
+		public static Action<Form> FileName(string Path)
+		{
+			return Dialog =>
+			{
+				Dialog.Controls.OfType<ComboBox>().First(Box => Box.DropDownStyle == ComboBoxStyle.DropDown).Text = Path;
+				((Button)Dialog.AcceptButton).PerformClick();
+			};
+		}
+
+		/// <summary>
 		/// 对话框中的输入
 		/// </summary>
 		public static Control Input(Form Dialog, string Name)
