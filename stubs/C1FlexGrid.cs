@@ -258,17 +258,13 @@ namespace C1.Win.C1FlexGrid
 		}
 
 		/// <summary>
-		/// 按行号（含标题行）与列名取得或设置单元格的值
+		/// 按行号（含标题行）与列名取得单元格的值
 		/// </summary>
 		public object this[int RowIndex, string ColumnName]
 		{
 			get
 			{
 				return base.Rows[RowIndex - _Rows.Fixed].Cells[ColumnName].Value;
-			}
-			set
-			{
-				base.Rows[RowIndex - _Rows.Fixed].Cells[ColumnName].Value = value;
 			}
 		}
 		#endregion
