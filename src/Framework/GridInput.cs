@@ -16,7 +16,6 @@ namespace ZENLEREX.Win.UserControl
 		private int _DataRows;
 		private string _DataTableName = string.Empty;
 		private int _FixedRowHeigth;
-		private DataTable _GridDataSource;
 		private string _GridStylesCode = string.Empty;
 		private int _OperationState;
 		private bool _Print;
@@ -45,11 +44,10 @@ namespace ZENLEREX.Win.UserControl
 		{
 			get
 			{
-				return _GridDataSource;
+				return (DataTable)this.DataSource;
 			}
 			set
 			{
-				_GridDataSource = value;
 				this.DataSource = value;
 				if (value == null)
 					return;
