@@ -21,6 +21,9 @@ namespace ZENLEREX.Client.UR.Tests
 		/// </summary>
 		private PrintDocument _Previewed;
 
+		/// <summary>
+		/// 预览对话框的回答：记下文档后关闭
+		/// </summary>
 		private Action<Form> Preview()
 		{
 			return Dialog =>

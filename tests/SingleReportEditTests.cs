@@ -19,6 +19,9 @@ namespace ZENLEREX.Client.UR.Tests
 		/// </summary>
 		private static readonly Action<Form> ApprovedReport = Screen.Query("ReportCode", "ZB02", "ReportName", "利润表", "KjYearPeriod", "2026-12");
 
+		/// <summary>
+		/// 界面的表格
+		/// </summary>
 		private static GridInput Grid(Screen Opened)
 		{
 			return Opened.Find<GridInput>("gridInputFixedRow");
