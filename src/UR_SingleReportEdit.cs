@@ -438,6 +438,7 @@ namespace ZENLEREX.Client.UR
 				}
 				QueryOperation();
 			}
+			frmQC.Dispose();
 		}
 		/// <summary>
 		/// 查询操作
@@ -887,6 +888,10 @@ namespace ZENLEREX.Client.UR
 					}
 					#endregion
 					sqlDAImport = null;
+					// The sheet has no KjMYear or Quarter, which saving reads. Both follow the session's
+					// year and period, as KjYear and Period do.
+					tmpDataImport.Tables["DataImport"].Columns.Add("KjMYear", typeof(int), tmpKjYear.ToString());
+					tmpDataImport.Tables["DataImport"].Columns.Add("Quarter", typeof(int), ((tmpPeriod + 2) / 3).ToString());
 					#endregion
 					// A sheet with only a header row fills no rows, so the grid is left as it was.
 					if(tmpDataImport.Tables["DataImport"].Rows.Count == 0)

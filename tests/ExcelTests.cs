@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using Xunit;
@@ -73,10 +74,11 @@ namespace ZENLEREX.Client.UR.Tests
 		}
 
 		[Fact]
-		public void ImportFillsTheGridWithTheSheetAndTheCondition()
+		public void ImportFillsTheGridWithTheSheetAndTheConditionAndSaves()
 		{
 			string Name = Workbook("个别报表", Headers, new[] { "0101", "货币资金", "1", "10", "20", "30" }, new[] { "0102", "应收账款", "2", "", "5", "" });
-			using (Screen Opened = new Screen("admin", true, Screen.Query("CompanyID", "02", "ForeignCurrCode", "USD", "AccRate", "7.1"), Screen.FileName(Name)))
+			Action<Form> Condition = Screen.Query("CompanyID", "02", "ForeignCurrCode", "USD", "AccRate", "7.1");
+			using (Screen Opened = new Screen("admin", true, Condition, Screen.FileName(Name), Condition))
 			{
 				Opened.Click("ImportButton");
 				GridInput Grid = Opened.Find<GridInput>("gridInputFixedRow");
@@ -85,6 +87,11 @@ namespace ZENLEREX.Client.UR.Tests
 				Assert.Equal("20", Grid[1, "CData"]);
 				Assert.Equal("02|ZB01|USD|7.1", string.Join("|", Grid[2, "CompanyID"], Grid[2, "ReportCode"], Grid[2, "ForeignCurrCode"], Grid[2, "AccRate"]));
 				Assert.Equal(DateTime.Now.Year + "|" + DateTime.Now.Month, Grid[2, "KjYear"] + "|" + Grid[2, "Period"]);
+
+				Opened.Click("SaveButton");
+				Opened.Click("QueryButton");
+				Assert.Equal(new[] { "保存完毕！" }, Opened.Messages);
+				Assert.Equal(20m, Opened.Find<GridInput>("gridInputFixedRow")[1, "CData"]);
 			}
 		}
 
