@@ -570,7 +570,6 @@ namespace ZENLEREX.Client.UR
 			AccessDataSet sadsRequest = new AccessDataSet();
 			DataSet dsUpdate = sadsRequest.CreatInDataSet("UR_SingleReportEdit_Save");
 
-			int OldRow = gridInputFixedRow.Row;
 			int OldCol = gridInputFixedRow.Col;
 			// Moving Col to -1 and back makes the grid end any edit still open, so the cell being
 			// typed in is part of the data read below. Without it the last change would not be
@@ -737,16 +736,8 @@ namespace ZENLEREX.Client.UR
 				tmpData.Rows.Add(NewRow);
 			}
 
-			if (tmpData.Rows.Count == 0)
-			{
-				dtDataTable = tmpData;
-				return true;
-			}
-			else
-			{
-				dtDataTable = tmpData;
-				return true;
-			}
+			dtDataTable = tmpData;
+			return true;
 		}
 		#endregion
 
@@ -897,7 +888,7 @@ namespace ZENLEREX.Client.UR
 					if(tmpDataImport.Tables["DataImport"].Rows.Count == 0)
 						MessageWindow.Show("无数据,导入中止！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK, MessageBoxIcon.Error);
 					else
-						gridInputFixedRow.GridDataSource = (DataTable)tmpDataImport.Tables["DataImport"];
+						gridInputFixedRow.GridDataSource = tmpDataImport.Tables["DataImport"];
 				}
 			}
 		}
