@@ -681,7 +681,7 @@ namespace ZENLEREX.Client.UR
 			tmpData.Columns.Add("MakeDate");
 			tmpData.Columns.Add("UpDateTime");	
 		
-			string IsDecimal="";
+			string CellText="";
 
 			// Every data row is sent, not just CurrentRow. The CurrentRow and IsSave arguments
 			// play no part in the result.
@@ -707,25 +707,25 @@ namespace ZENLEREX.Client.UR
 				// is lost.
 				if(gridInputFixedRow[i,"SData"]!=null)
 				{
-					IsDecimal = gridInputFixedRow[i,"SData"].ToString().Trim().ToLower();
-					if(IsDecimal!="" && IsDecimal!="null")
-						NewRow["SData"] = decimal.Parse(IsDecimal);
+					CellText = gridInputFixedRow[i,"SData"].ToString().Trim().ToLower();
+					if(CellText!="" && CellText!="null")
+						NewRow["SData"] = decimal.Parse(CellText);
 				}
 
 				NewRow["CData"] = 0;
 				if(gridInputFixedRow[i,"CData"]!=null)
 				{
-					IsDecimal = gridInputFixedRow[i,"CData"].ToString().Trim().ToLower();
-					if(IsDecimal!="" && IsDecimal!="null")
-						NewRow["CData"] = decimal.Parse(IsDecimal);
+					CellText = gridInputFixedRow[i,"CData"].ToString().Trim().ToLower();
+					if(CellText!="" && CellText!="null")
+						NewRow["CData"] = decimal.Parse(CellText);
 				}
 
 				NewRow["YData"] = 0;
 				if(gridInputFixedRow[i,"YData"]!=null)
 				{
-					IsDecimal = gridInputFixedRow[i,"YData"].ToString().Trim().ToLower();
-					if(IsDecimal!="" && IsDecimal!="null")
-						NewRow["YData"] = decimal.Parse(IsDecimal);
+					CellText = gridInputFixedRow[i,"YData"].ToString().Trim().ToLower();
+					if(CellText!="" && CellText!="null")
+						NewRow["YData"] = decimal.Parse(CellText);
 				}
 
 				// Maker and both dates are set to the current user and time for every row,
@@ -855,7 +855,7 @@ namespace ZENLEREX.Client.UR
 					tmpDataImport.Tables.Add("DataImport");
 					// HDR=Yes takes the first sheet row as column names. IMEX=1 reads mixed-type
 					// columns as text, so a figure column holding some blanks still loads.
-					string m_intPath = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + m_openFileDialog.FileName + ";Extended Properties=\"Excel 8.0;HDR=Yes;IMEX=1;\"";
+					string m_ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + m_openFileDialog.FileName + ";Extended Properties=\"Excel 8.0;HDR=Yes;IMEX=1;\"";
 				// Every cell except the sheet columns is baked into the SELECT as a literal.
 				// String values pass through EscapeSqlText so a quote in a company or report code
 				// cannot end the literal early. tmpAccRate, tmpKjYear and tmpPeriod are joined in
@@ -863,7 +863,7 @@ namespace ZENLEREX.Client.UR
 				// headers 项目编码, 项目名称, 行次, 年初数, 本期数 and 累计数, or Fill throws.
 				string strRead = " SELECT '"+EscapeSqlText(tmpCompanyID)+"' AS CompanyID, '"+EscapeSqlText(tmpReportCode)+"' AS ReportCode, '"+EscapeSqlText(tmpForeignCurrCode)+"' AS ForeignCurrCode, " +tmpAccRate+ " AS AccRate, '"+EscapeSqlText(tmpMaker)+"' AS Maker, '"+EscapeSqlText(tmpMakeDate)+"' AS MakeDate, "+tmpKjYear+" AS KjYear, "+tmpPeriod+" AS Period, '"+EscapeSqlText(tmpUpDateTime)+"' AS DDate,  项目编码 AS ReportItemCode, 项目名称 AS ReportItemName,  行次 AS OrderNo, 年初数 AS SData,  本期数 AS CData, 累计数 AS YData  FROM [个别报表$] ";
 
-				System.Data.OleDb.OleDbDataAdapter sqlDAImport = new System.Data.OleDb.OleDbDataAdapter(strRead, m_intPath);
+				System.Data.OleDb.OleDbDataAdapter sqlDAImport = new System.Data.OleDb.OleDbDataAdapter(strRead, m_ConnectionString);
 					#region 将Excel电子表格中的数据导入表dtDataTable
 					if(sqlDAImport != null)
 					{
